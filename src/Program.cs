@@ -35,6 +35,7 @@ namespace InclusionListTool
             catch (ArgumentNullException e)
             {
                 Console.WriteLine("Exception: " + e.Message);
+                return 2;
             }
             
             return 0;
@@ -54,7 +55,7 @@ namespace InclusionListTool
             if (nodeList.Count == 0)
             {
                 // A null key reaches the AddInSecurityEntry constructor below, where an
-                // ArgumentNullException is caught and reported, yet Main still returns 0.
+                // ArgumentNullException is caught and reported, and Main returns 2.
                 return null;
             }
 

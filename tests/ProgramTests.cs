@@ -46,7 +46,7 @@ public class ProgramTests
     public void ManifestWithoutKeyReportsTheExceptionAndAddsNothing()
     {
         string folder = Deployment("");
-        Assert.Equal(0, Run(folder));
+        Assert.Equal(2, Run(folder));
         Assert.Contains("Exception:", output.ToString());
         Assert.DoesNotContain(Entries(), e => e.Contains(Path.GetFileName(folder)));
     }
